@@ -22,6 +22,7 @@ using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using System.Linq;
 using System.Management;
+using System.Configuration;
 
 namespace MedievalSMP
 {
@@ -62,6 +63,7 @@ namespace MedievalSMP
             discordRpc = new DiscordRPC();
             discordRpc.Initialize("YOUR_DISCORD_APPLICATION_ID");
             discordRpc.UpdatePresence("Actuellement", "Entrain de jouer 🎮", "large_image_key", "Médiéval SMP Launcher");
+            this.FormClosed += OnLauncherClosed;
         }
 
         // Checks if the Minecraft server is online by sending a ping.
@@ -394,7 +396,7 @@ namespace MedievalSMP
             {
                 httpClient.DefaultRequestHeaders.Add("User-Agent", "MinecraftLauncher/1.0 (contact@example.com)");
                 Console.WriteLine("Searching for " + modName + " mod...");
-                var modrinthUrl = $"https://api.modrinth.com/v2/project/{modProjectId}/version?game_versions=[\"{minecraftVersion}\"]&loaders=[\"fabric\"]";
+                var modrinthUrl = $"{ConfigurationManager.AppSettings["ModrinthApi"]}/v2/project/{modProjectId}/version?game_versions=[\"{minecraftVersion}\"]&loaders=[\"fabric\"]";
                 var response = await httpClient.GetStringAsync(modrinthUrl);
 
                 var downloadUrl = ExtractJsonValue(response, "url");
@@ -564,7 +566,7 @@ namespace MedievalSMP
                 string uuidJson;
                 try
                 {
-                    uuidJson = await wc.DownloadStringTaskAsync($"https://api.mojang.com/users/profiles/minecraft/{username}");
+                    uuidJson = await wc.DownloadStringTaskAsync($"{ConfigurationManager.AppSettings["MojangApi"]}/users/profiles/minecraft/{username}");
                 }
                 catch
                 {
@@ -580,7 +582,7 @@ namespace MedievalSMP
                 string uuid = uuidData.id;
 
                 // 2. Obtenir les propriétés de skin à partir de l'UUID
-                string profileJson = await wc.DownloadStringTaskAsync($"https://sessionserver.mojang.com/session/minecraft/profile/{uuid}");
+                string profileJson = await wc.DownloadStringTaskAsync($"{ConfigurationManager.AppSettings["SessionServer"]}/session/minecraft/profile/{uuid}");
                 dynamic profileData = JsonConvert.DeserializeObject(profileJson);
 
                 // 3. Décoder la valeur de la propriété 'textures'

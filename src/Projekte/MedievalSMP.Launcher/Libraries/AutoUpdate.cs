@@ -5,12 +5,13 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Diagnostics;
 using System.Reflection;
+using System.Configuration;
 
 namespace MedievalSMP
 {
     internal class AutoUpdate
     {
-        private const string GITHUB_API_URL = "https://api.github.com/repos/Zentazo/MedievalSMP/releases/latest";
+        private static readonly string GITHUB_API_URL = ConfigurationManager.AppSettings["UpdateUrl"];
         private const string UPDATE_FOLDER = "Update";
 
         private readonly string currentVersion;

@@ -1,0 +1,28 @@
+// Starts the stand-ins: StandIns.exe [--port N] [--tag vX.Y.Z]. They serve until the process is stopped.
+using System;
+using System.IO;
+using System.Threading;
+
+namespace StandIns
+{
+    internal static class Program
+    {
+        private static void Main(string[] args)
+        {
+            int port = 48765;
+            string tag = "v1.0.0";
+            for (int i = 0; i + 1 < args.Length; i += 2)
+            {
+                if (args[i] == "--port") port = int.Parse(args[i + 1]);
+                else if (args[i] == "--tag") tag = args[i + 1];
+            }
+            string runtimeDir = Environment.GetEnvironmentVariable("XDG_RUNTIME_DIR") ?? Path.GetTempPath();
+            using (new Services(port) { ReleaseTag = tag })
+            using (new Discord(Path.Combine(runtimeDir, "discord-ipc-0")))
+            {
+                Console.WriteLine($"Stand-ins ready on http://127.0.0.1:{port}/ (release {tag})");
+                Thread.Sleep(Timeout.Infinite);
+            }
+        }
+    }
+}
