@@ -18,9 +18,14 @@ namespace StandIns
         private NamedPipeServerStream waiting;
         private bool stopped;
 
-        public string ClientId { get; private set; }
-        public List<JToken> Activities { get; } = new List<JToken>();
-        public int ClosedConnections { get; private set; }
+        public class Connection
+        {
+            public string ClientId;
+            public readonly List<JToken> Activities = new List<JToken>();
+            public bool Closed;
+        }
+
+        public List<Connection> Connections { get; } = new List<Connection>();
 
         public Discord(string path)
         {
@@ -43,6 +48,8 @@ namespace StandIns
 
         private void Serve(Stream pipe)
         {
+            var connection = new Connection();
+            lock (Connections) Connections.Add(connection);
             using (pipe)
             {
                 try
@@ -54,8 +61,8 @@ namespace StandIns
                         var payload = JObject.Parse(Encoding.UTF8.GetString(Read(pipe, BitConverter.ToInt32(header, 4))));
                         if (op == Handshake)
                         {
-                            ClientId = (string)payload["client_id"];
-                            Console.WriteLine("[discord] handshake from application " + ClientId);
+                            connection.ClientId = (string)payload["client_id"];
+                            Console.WriteLine("[discord] handshake from application " + connection.ClientId);
                             Send(pipe, Frame, new
                             {
                                 cmd = "DISPATCH",
@@ -71,7 +78,7 @@ namespace StandIns
                         else if (op == Frame && (string)payload["cmd"] == "SET_ACTIVITY")
                         {
                             var activity = payload["args"]["activity"];
-                            lock (Activities) Activities.Add(activity);
+                            lock (connection.Activities) connection.Activities.Add(activity);
                             Console.WriteLine("[discord] SET_ACTIVITY " + activity.ToString(Formatting.None));
                             // The echo leaves out the assets: the stand-in has no image ids to resolve their keys to.
                             var echo = activity?.DeepClone() as JObject;
@@ -84,7 +91,7 @@ namespace StandIns
                 }
                 catch (IOException) { }
             }
-            ClosedConnections++;
+            connection.Closed = true;
             Console.WriteLine("[discord] connection closed");
         }
 
