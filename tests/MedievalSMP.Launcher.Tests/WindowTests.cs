@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using CmlLib.Core.Auth;
@@ -10,14 +11,31 @@ namespace MedievalSMP.Tests
     [Collection("Launcher")]
     public class WindowTests
     {
+        private readonly StandInsFixture standIns;
+
+        public WindowTests(StandInsFixture standIns) { this.standIns = standIns; }
+
+        // The updater that the start launches is refused by Mono, so the start goes on to the window.
         [Fact]
-        public void StartWithoutPlayerNameOpensTheWindowWithNoSession()
+        public void StartFetchesANewerReleaseThenOpensTheWindowWithNoSession()
         {
             var main = typeof(Launcher).Assembly.EntryPoint;
-            using (var ui = new Ui(() => main.Invoke(null, new object[] { new string[0] })))
+            string folder = Path.GetDirectoryName(main.DeclaringType.Assembly.Location);
+            standIns.Services.ReleaseTag = "v1.1.0";
+            try
             {
-                Assert.Equal("Utilisateur non connecté.", ui.CloseMessageBox());
-                Assert.Null(ui.Field<MSession>("currentSession"));
+                using (var ui = new Ui(() => main.Invoke(null, new object[] { new string[0] })))
+                {
+                    Assert.Equal("Utilisateur non connecté.", ui.CloseMessageBox());
+                    Assert.Null(ui.Field<MSession>("currentSession"));
+                }
+                Assert.True(File.Exists(Path.Combine(folder, "Update", "Update-1.1.0.exe")));
+            }
+            finally
+            {
+                standIns.Services.ReleaseTag = "v1.0.0";
+                if (Directory.Exists(Path.Combine(folder, "Update"))) Directory.Delete(Path.Combine(folder, "Update"), true);
+                File.Delete(Path.Combine(folder, "updater.bat"));
             }
         }
 
