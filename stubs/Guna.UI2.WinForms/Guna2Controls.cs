@@ -18,7 +18,7 @@ namespace Guna.UI2.WinForms
     // Keeps the settings that the designer gives for its form.
     public class Guna2BorderlessForm : Component
     {
-        public enum AnimateWindowType { AW_CENTER, AW_BLEND, AW_SLIDE }
+        public enum AnimateWindowType { AW_CENTER }
 
         public Guna2BorderlessForm(IContainer container) { container.Add(this); }
 

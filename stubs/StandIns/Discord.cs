@@ -13,7 +13,7 @@ namespace StandIns
 {
     public class Discord : IDisposable
     {
-        private const int Handshake = 0, Frame = 1, Close = 2, Ping = 3, Pong = 4;
+        private const int Handshake = 0, Frame = 1, Close = 2;
         private readonly string path;
         private NamedPipeServerStream waiting;
         private bool stopped;
@@ -85,7 +85,6 @@ namespace StandIns
                             echo?.Remove("assets");
                             Send(pipe, Frame, new { cmd = "SET_ACTIVITY", data = echo, evt = (string)null, nonce = payload["nonce"] });
                         }
-                        else if (op == Ping) Send(pipe, Pong, payload);
                         else if (op == Close) break;
                     }
                 }

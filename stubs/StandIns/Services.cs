@@ -126,7 +126,6 @@ namespace StandIns
 
         private (int, string, byte[]) Manifest(Match m, HttpListenerRequest r) => Json(new
         {
-            latest = new { release = GameVersions[0], snapshot = GameVersions[0] },
             versions = GameVersions.Select(v => new { id = v, type = "release", url = $"{Base(r)}/v1/packages/{Sha1(Encoding.UTF8.GetBytes(v))}/{v}.json" })
         });
 
@@ -141,7 +140,7 @@ namespace StandIns
                 type = "release",
                 mainClass = "net.minecraft.client.main.Main",
                 arguments = new { game = new[] { "--username", "${auth_player_name}", "--version", "${version_name}", "--gameDir", "${game_directory}", "--uuid", "${auth_uuid}", "--accessToken", "${auth_access_token}", "--versionType", "${version_type}" } },
-                downloads = new { client = new { sha1 = Sha1(client), size = client.Length, url = $"{Base(r)}/v1/objects/{Sha1(client)}/client.jar" } },
+                downloads = new { client = new { size = client.Length, url = $"{Base(r)}/v1/objects/{Sha1(client)}/client.jar" } },
                 libraries = new object[0]
             });
         }
@@ -150,11 +149,7 @@ namespace StandIns
         {
             string game = m.Groups["game"].Value;
             if (!GameVersions.Contains(game)) return Json(new object[0]);
-            return Json(FabricLoaders.Select(l => new
-            {
-                loader = new { maven = "net.fabricmc:fabric-loader:" + l.Version, version = l.Version, stable = l.Stable },
-                intermediary = new { maven = "net.fabricmc:intermediary:" + game, version = game, stable = true }
-            }));
+            return Json(FabricLoaders.Select(l => new { loader = new { version = l.Version, stable = l.Stable } }));
         }
 
         private (int, string, byte[]) FabricProfile(Match m, HttpListenerRequest r)
@@ -241,7 +236,6 @@ namespace StandIns
         private (int, string, byte[]) LatestRelease(Match m, HttpListenerRequest r) => Json(new
         {
             tag_name = ReleaseTag,
-            name = "MedievalSMP Launcher " + ReleaseTag,
             body = "Release " + ReleaseTag,
             assets = new[] { new { name = "MedievalSMP.Launcher.exe", size = ReleaseAsset(ReleaseTag).Length, browser_download_url = $"{Base(r)}/Zentazo/MedievalSMP/releases/download/{ReleaseTag}/MedievalSMP.Launcher.exe" } }
         });
