@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace CmlLib.Core.Installers
 {
-    public enum InstallerEventType { Queued, Done }
+    public enum InstallerEventType { Done }
 
     public class InstallerProgressChangedEventArgs : EventArgs
     {

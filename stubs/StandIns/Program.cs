@@ -10,17 +10,18 @@ namespace StandIns
         private static void Main(string[] args)
         {
             int port = 48765;
-            string tag = "v1.0.0";
+            string tag = null;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 if (args[i] == "--port") port = int.Parse(args[i + 1]);
                 else if (args[i] == "--tag") tag = args[i + 1];
             }
             string runtimeDir = Environment.GetEnvironmentVariable("XDG_RUNTIME_DIR") ?? Path.GetTempPath();
-            using (new Services(port) { ReleaseTag = tag })
+            using (var services = new Services(port))
             using (new Discord(Path.Combine(runtimeDir, "discord-ipc-0")))
             {
-                Console.WriteLine($"Stand-ins ready on http://127.0.0.1:{port}/ (release {tag})");
+                services.ReleaseTag = tag ?? services.ReleaseTag;
+                Console.WriteLine($"Stand-ins ready on http://127.0.0.1:{port}/ (release {services.ReleaseTag})");
                 Thread.Sleep(Timeout.Infinite);
             }
         }

@@ -40,12 +40,6 @@ namespace MedievalSMP.Tests
             Assert.Contains($"copy /y \"{update}\" \"{exe}\"", File.ReadAllText(Path.Combine(Path.GetDirectoryName(exe), "updater.bat")));
         }
 
-        public void Dispose()
-        {
-            standIns.Services.ReleaseTag = "v1.0.0";
-            string dir = Path.GetDirectoryName(AutoUpdate.Assembly.Location);
-            if (Directory.Exists(Path.Combine(dir, "Update"))) Directory.Delete(Path.Combine(dir, "Update"), true);
-            File.Delete(Path.Combine(dir, "updater.bat"));
-        }
+        public void Dispose() => standIns.RemoveUpdate();
     }
 }

@@ -45,6 +45,15 @@ namespace MedievalSMP.Tests
             Discord = new Discord(Path.Combine(Home, "discord-ipc-0"));
         }
 
+        // Serves the current release again and removes what an update left beside the launcher.
+        public void RemoveUpdate()
+        {
+            Services.ReleaseTag = "v1.0.0";
+            string folder = Path.GetDirectoryName(typeof(Launcher).Assembly.Location);
+            if (Directory.Exists(Path.Combine(folder, "Update"))) Directory.Delete(Path.Combine(folder, "Update"), true);
+            File.Delete(Path.Combine(folder, "updater.bat"));
+        }
+
         public void Dispose()
         {
             Services.Dispose();
@@ -121,10 +130,16 @@ namespace MedievalSMP.Tests
     {
         private readonly TextWriter original = Console.Out;
         private readonly StringWriter log = new StringWriter();
+        private readonly TextWriter synchronized;
 
-        public ConsoleLog() { Console.SetOut(TextWriter.Synchronized(log)); }
+        public ConsoleLog()
+        {
+            synchronized = TextWriter.Synchronized(log);
+            Console.SetOut(synchronized);
+        }
 
-        public string Text { get { lock (log) return log.ToString(); } }
+        // The synchronized writer locks itself while it writes.
+        public string Text { get { lock (synchronized) return log.ToString(); } }
 
         public void Dispose() => Console.SetOut(original);
     }

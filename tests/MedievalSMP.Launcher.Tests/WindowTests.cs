@@ -31,12 +31,7 @@ namespace MedievalSMP.Tests
                 }
                 Assert.True(File.Exists(Path.Combine(folder, "Update", "Update-1.1.0.exe")));
             }
-            finally
-            {
-                standIns.Services.ReleaseTag = "v1.0.0";
-                if (Directory.Exists(Path.Combine(folder, "Update"))) Directory.Delete(Path.Combine(folder, "Update"), true);
-                File.Delete(Path.Combine(folder, "updater.bat"));
-            }
+            finally { standIns.RemoveUpdate(); }
         }
 
         [Fact]
