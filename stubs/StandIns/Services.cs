@@ -233,12 +233,15 @@ namespace StandIns
             }
         }
 
-        private (int, string, byte[]) LatestRelease(Match m, HttpListenerRequest r) => Json(new
+        // GitHub sends its JSON indented.
+        private (int, string, byte[]) LatestRelease(Match m, HttpListenerRequest r) => (200, "application/json", Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new
         {
             tag_name = ReleaseTag,
-            body = "Release " + ReleaseTag,
+            body = ReleaseNotes(ReleaseTag),
             assets = new[] { new { name = "MedievalSMP.Launcher.exe", size = ReleaseAsset(ReleaseTag).Length, browser_download_url = $"{Base(r)}/Zentazo/MedievalSMP/releases/download/{ReleaseTag}/MedievalSMP.Launcher.exe" } }
-        });
+        }, Formatting.Indented)));
+
+        public static string ReleaseNotes(string tag) => $"Launcher \"{tag}\"\r\n- Fabric, Sodium and Simple Voice Chat";
 
         // Compiles Minecraft/*.java with javac into the client jar (net/minecraft) and the Fabric loader jar (net/fabricmc).
         private static Dictionary<string, byte[]> CompileGame()
