@@ -26,6 +26,7 @@ namespace MedievalSMP.Tests
             var result = Call<UpdateCheckResult>("CheckForUpdatesAsync");
             Assert.True(result.Success);
             Assert.Equal(available, result.UpdateAvailable);
+            Assert.Equal(Services.ReleaseNotes(tag), result.ReleaseNotes);
             Assert.Equal($"http://127.0.0.1:48765/Zentazo/MedievalSMP/releases/download/{tag}/MedievalSMP.Launcher.exe", result.DownloadUrl);
         }
 

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Diagnostics;
 using System.Reflection;
 using System.Configuration;
+using Newtonsoft.Json.Linq;
 
 namespace MedievalSMP
 {
@@ -218,15 +219,7 @@ if %errorlevel% equ 0 (
         {
             try
             {
-                string pattern = "\"" + key + "\":\"";
-                int startIndex = json.IndexOf(pattern);
-                if (startIndex == -1) return "";
-
-                startIndex += pattern.Length;
-                int endIndex = json.IndexOf("\"", startIndex);
-                if (endIndex == -1) return "";
-
-                return json.Substring(startIndex, endIndex - startIndex);
+                return (string)JObject.Parse(json)[key] ?? "";
             }
             catch
             {
@@ -238,15 +231,7 @@ if %errorlevel% equ 0 (
         {
             try
             {
-                string pattern = "\"browser_download_url\":\"";
-                int startIndex = json.IndexOf(pattern);
-                if (startIndex == -1) return "";
-
-                startIndex += pattern.Length;
-                int endIndex = json.IndexOf("\"", startIndex);
-                if (endIndex == -1) return "";
-
-                return json.Substring(startIndex, endIndex - startIndex);
+                return (string)JObject.Parse(json).SelectToken("assets[0].browser_download_url") ?? "";
             }
             catch
             {
