@@ -115,10 +115,13 @@ namespace MedievalSMP
             }
         }
 
-        private void LauncherPlay_Click(object sender, EventArgs e)
+        private async void LauncherPlay_Click(object sender, EventArgs e)
         {
-            _ = LaunchFabricAsync();
+            LauncherPlay.Enabled = false;
             LauncherPlay.Text = "En cours...";
+            await LaunchFabricAsync();
+            LauncherPlay.Text = "Jouer";
+            LauncherPlay.Enabled = true;
         }
 
         private void InitializeDiscordRPC()
@@ -343,11 +346,16 @@ namespace MedievalSMP
                 Console.WriteLine($"Minecraft process started with PID: {process.Id}");
 
                 // For debugging: Wait a few seconds to see if process crashes immediately
-                if (!process.WaitForExit(30000)) // 30 seconds timeout
+                if (!await Task.Run(() => process.WaitForExit(30000))) // 30 seconds timeout
                 {
                     // Process is still running, which is good
                     Console.WriteLine("Process is still running after 30 seconds - likely successful launch");
                     Console.WriteLine("Minecraft is running successfully!");
+                }
+                else if (process.ExitCode != 0)
+                {
+                    process.WaitForExit(); // waits for the last lines of output
+                    MessageBox.Show($"Minecraft s'est arrêté (code {process.ExitCode}):\n{string.Join("\n", errorMessages)}");
                 }
             }
             catch (HttpRequestException hrEx)
@@ -425,6 +433,12 @@ namespace MedievalSMP
                 {
                     await fileStream.WriteAsync(modBytes, 0, modBytes.Length);
                 }
+
+                // Remove the jars of this mod's other versions, so that the loader finds only one.
+                dynamic versions = JsonConvert.DeserializeObject(response);
+                foreach (var version in versions)
+                    foreach (var file in version.files)
+                        if ((string)file.filename != fileName) File.Delete(Path.Combine(modsPath, Path.GetFileName((string)file.filename)));
 
                 Console.WriteLine(modName + " mod saved to: " + modFilePath);
             }
