@@ -120,7 +120,7 @@ namespace StandIns
         }
 
         private static string Base(HttpListenerRequest request) => "http://" + request.Url.Authority;
-        private static (int, string, byte[]) Json(object value) => (200, "application/json", Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(value)));
+        private static (int, string, byte[]) Json(object value, Formatting formatting = Formatting.None) => (200, "application/json", Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(value, formatting)));
         private static (int, string, byte[]) Bytes(byte[] data, string type) => (200, type, data);
         private static string Sha1(byte[] data) { using (var sha1 = SHA1.Create()) return string.Concat(sha1.ComputeHash(data).Select(b => b.ToString("x2"))); }
 
@@ -234,12 +234,12 @@ namespace StandIns
         }
 
         // GitHub sends its JSON indented.
-        private (int, string, byte[]) LatestRelease(Match m, HttpListenerRequest r) => (200, "application/json", Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new
+        private (int, string, byte[]) LatestRelease(Match m, HttpListenerRequest r) => Json(new
         {
             tag_name = ReleaseTag,
             body = ReleaseNotes(ReleaseTag),
             assets = new[] { new { name = "MedievalSMP.Launcher.exe", size = ReleaseAsset(ReleaseTag).Length, browser_download_url = $"{Base(r)}/Zentazo/MedievalSMP/releases/download/{ReleaseTag}/MedievalSMP.Launcher.exe" } }
-        }, Formatting.Indented)));
+        }, Formatting.Indented);
 
         public static string ReleaseNotes(string tag) => $"Launcher \"{tag}\"\r\n- Fabric, Sodium and Simple Voice Chat";
 

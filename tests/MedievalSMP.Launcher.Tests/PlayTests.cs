@@ -47,7 +47,7 @@ namespace MedievalSMP.Tests
 
                 Wait.Until(() => log.Text.Contains("STDOUT: Stopping!"), 180);
                 Wait.Until(() => ui.Invoke(() => play.Enabled && play.Text == "Jouer"));
-                var mods = Directory.GetFiles(Path.Combine(standIns.Home, ".minecraft", "mods")).Select(Path.GetFileName);
+                var mods = Directory.GetFiles(ModsFolder).Select(Path.GetFileName);
                 Assert.Contains("sodium-fabric-0.7.0+mc1.21.8.jar", mods);
                 Assert.Contains("voicechat-fabric-1.21.8-2.5.36.jar", mods);
 
