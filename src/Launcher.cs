@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Net;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static MedievalSMP.Launcher;
 using Newtonsoft.Json;
 using CmlLib.Core;
 using CmlLib.Core.Auth;
