@@ -382,12 +382,12 @@ namespace MedievalSMP
             try
             {
                 // Half of the installed physical memory, in megabytes.
-                int totalSystemMemoryMB = (int)(GetTotalPhysicalMemory() / 1024 / 1024 / 2);
+                int halfSystemMemoryMB = (int)(GetTotalPhysicalMemory() / 1024 / 1024 / 2);
 
-                int defaultRam = 1024;
+                int minAllocation = 1024;
                 int maxAllocation = 8192;
 
-                return Math.Max(defaultRam, Math.Min(maxAllocation, totalSystemMemoryMB));
+                return Math.Max(minAllocation, Math.Min(maxAllocation, halfSystemMemoryMB));
             }
             catch
             {
