@@ -237,8 +237,8 @@ namespace MedievalSMP
                 }
 
                 // Download and install Sodium mod with proper error handling
-                string modProjectId = "AANobbMI";
-                string modName = "Sodium";
+                string sodiumProjectId = "AANobbMI";
+                string sodiumModName = "Sodium";
                 
                 // Also download Simple Voice Chat mod
                 string simpleVoiceChatProjectId = "9eGKb6K1"; // Simple Voice Chat project ID
@@ -247,7 +247,7 @@ namespace MedievalSMP
                 try
                 {
                     Console.WriteLine("Downloading Sodium mod...");
-                    await DownloadModAsync(mcPath, vanillaVersion, modProjectId, modName);
+                    await DownloadModAsync(mcPath, vanillaVersion, sodiumProjectId, sodiumModName);
                     Console.WriteLine("Sodium mod installed successfully.");
                 }
                 catch (Exception ex)
