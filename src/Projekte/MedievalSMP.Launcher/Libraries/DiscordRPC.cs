@@ -12,7 +12,7 @@ namespace MedievalSMP
         {
             client = new DiscordRpcClient(clientId);
 
-            client.Logger = new ConsoleLogger() { Level = global::DiscordRPC.Logging.LogLevel.Warning };
+            client.Logger = new ConsoleLogger() { Level = LogLevel.Warning };
 
             client.OnReady += (sender, e) =>
             {
