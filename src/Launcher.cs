@@ -36,7 +36,7 @@ namespace MedievalSMP
         [DllImport("user32.dll")]
         public static extern bool ReleaseCapture();
         [DllImport("user32.dll")]
-        public static extern int SendMessage(System.IntPtr hWnd, int Msg, int wParam, int lParam);
+        public static extern int SendMessage(IntPtr hWnd, int Msg, int wParam, int lParam);
 
         // Constructor for the Launcher form, it accepts a session object.
         public Launcher(MSession session)
@@ -306,8 +306,8 @@ namespace MedievalSMP
                 process.StartInfo.CreateNoWindow = false;
 
                 // Collect output messages for debugging
-                var outputMessages = new System.Collections.Generic.List<string>();
-                var errorMessages = new System.Collections.Generic.List<string>();
+                var outputMessages = new List<string>();
+                var errorMessages = new List<string>();
 
                 // Set up event handlers to capture output
                 process.OutputDataReceived += (sender, args) =>
@@ -477,7 +477,7 @@ namespace MedievalSMP
                 var versions = await launcher.GetAllVersionsAsync();
 
                 return versions
-                    .Where(v => v.GetVersionType() == CmlLib.Core.VersionMetadata.MVersionType.Release)
+                    .Where(v => v.GetVersionType() == MVersionType.Release)
                     .Select(v => v.Name)
                     .OrderByDescending(v => v)
                     .ToArray();
@@ -496,8 +496,8 @@ namespace MedievalSMP
             try
             {
                 ulong totalMemory = 0;
-                var searcher = new System.Management.ManagementObjectSearcher("SELECT Capacity FROM Win32_PhysicalMemory");
-                foreach (System.Management.ManagementObject obj in searcher.Get())
+                var searcher = new ManagementObjectSearcher("SELECT Capacity FROM Win32_PhysicalMemory");
+                foreach (ManagementObject obj in searcher.Get())
                 {
                     totalMemory += (ulong)obj["Capacity"];
                 }
@@ -549,7 +549,7 @@ namespace MedievalSMP
                 }
 
                 using (var wc = new WebClient())
-                using (var stream = new System.IO.MemoryStream(await wc.DownloadDataTaskAsync(skinUrl)))
+                using (var stream = new MemoryStream(await wc.DownloadDataTaskAsync(skinUrl)))
                 using (var skinBitmap = new Bitmap(stream))
                 {
                     // Le skin Minecraft fait 64x64. La tête du joueur se trouve aux pixels (8, 8) à (16, 16).
